@@ -1,0 +1,10 @@
+namespace PixelRobots
+{
+    public enum PixelMaskType
+    {
+        RobotMask,
+        SpinedRobotMask,
+        SpaceShipMask,
+        Mix
+    }
+}
