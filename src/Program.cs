@@ -99,7 +99,10 @@ namespace Tester
             // **********************************************
             Console.WriteLine("Ready to open generated images in default browser...");
             WaitForInput();
-            Process.Start(filenameHtml);
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start("xdg-open", "\"" + filenameHtml + "\"");
+            else
+                Process.Start(filenameHtml);
 
             Console.WriteLine("Press ENTER to exit");
             Console.ReadLine();

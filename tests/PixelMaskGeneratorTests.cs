@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using PixelRobots;
 using Xunit;
@@ -90,6 +92,15 @@ namespace Tests
             var hardColors = new[] { Color.Red.ToArgb(), Color.Blue.ToArgb(), 0 };
             bool smoothed = Enumerable.Range(0, 225).Any(i => !hardColors.Contains(image.GetPixel(i % 15, i / 15).ToArgb()));
             Assert.Equal(antialias, smoothed);
+        }
+
+        [Fact]
+        public void PageBesideTheProgramShowsEveryImageMainSaves()
+        {
+            string page = File.ReadAllText(Path.Combine(Path.GetDirectoryName(new Uri(typeof(PixelMaskGenerator).Assembly.CodeBase).LocalPath), "index.html"));
+
+            Assert.All(new[] { "robot", "robotAntialiased", "spaceship", "spaceshipAntialiased", "sampleRobots", "sampleSpinedRobots", "sampleSpaceships", "sampleRandom" },
+                name => Assert.Contains("src=\"" + name + ".png\"", page));
         }
     }
 }
