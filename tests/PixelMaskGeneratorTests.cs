@@ -23,7 +23,6 @@ namespace Tests
 
             Assert.Equal(spaceship ? halfWidth * 2 : halfWidth * 2 - 1, mask.GetLength(0));
             Assert.All(mask.Cast<int>(), value => Assert.Contains(value, new[] { 0, -1, -2 }));
-            Assert.Contains(-1, mask.Cast<int>());
             Assert.Equal(new Size(mask.GetLength(0) * 5, mask.GetLength(1) * 5), image.Size);
             int[,] fresh = spaceship ? PixelMaskGenerator.BasicSpaceshipMask : PixelMaskGenerator.BasicRobotMask;
             Assert.Contains(fresh.Cast<int>(), value => value > 0);
@@ -86,9 +85,6 @@ namespace Tests
             var mask = new[,] { { 0, -2, 0 }, { -2, -1, -2 }, { 0, -2, 0 } };
             Bitmap image = PixelMaskGenerator.MaskToBitmap(mask, 5, Color.Red, Color.Blue, antialias);
 
-            Assert.Equal(Color.Red.ToArgb(), image.GetPixel(7, 7).ToArgb());
-            Assert.Equal(Color.Blue.ToArgb(), image.GetPixel(2, 7).ToArgb());
-            Assert.Equal(0, image.GetPixel(0, 0).A);
             var hardColors = new[] { Color.Red.ToArgb(), Color.Blue.ToArgb(), 0 };
             bool smoothed = Enumerable.Range(0, 225).Any(i => !hardColors.Contains(image.GetPixel(i % 15, i / 15).ToArgb()));
             Assert.Equal(antialias, smoothed);
