@@ -156,7 +156,7 @@ namespace PixelRobots
             {
                 for (var y = 0; y < count; y++)
                 {
-                    images[x, y] = GenerateRandomImage(type == PixelMaskType.Mix ? (PixelMaskType)rnd.Next(3) : type, scale, color);
+                    images[x, y] = GenerateRandomImage(type == PixelMaskType.Mix ? (PixelMaskType)rnd.Next((int)PixelMaskType.Mix) : type, scale, color);
                     cellWidth = Math.Max(cellWidth, images[x, y].Width);
                     cellHeight = Math.Max(cellHeight, images[x, y].Height);
                 }
